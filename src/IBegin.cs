@@ -1,0 +1,5 @@
+using UnityEngine;
+
+interface IBegin {
+    void Begin();
+}

@@ -1,0 +1,7 @@
+namespace InControl
+{
+	public interface IUpdateable
+	{
+		void Update( ulong updateTick, float deltaTime );
+	}
+}
