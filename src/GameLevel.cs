@@ -1,5 +1,4 @@
 using UnityEngine;
-using DalnoRel.Pattern;
 
 /// <summary>
 /// Plain serializable copy of a level's progress for JsonUtility. Its fields mirror those on

@@ -35,7 +35,7 @@ public class MainMenuController : ScreenController
 
     public void FullWithNews()
     {
-
+        textNews.text = string.Join("\n", BaseManager<DatabaseManager>.GetInstance().NewsList);
     }
 
     /// <summary>

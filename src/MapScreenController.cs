@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DalnoRel.Configuration;
 using DalnoRel.Constants;
 
 public class MapScreenController : ScreenController

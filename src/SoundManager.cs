@@ -45,6 +45,7 @@ public class SoundManager : BaseManager<SoundManager>
         _dicSounds = new Dictionary<string, AudioClip>();
 
         _audioListener = Camera.main.GetComponent<AudioListener>();
+        _sfxSource = Camera.main.GetComponent<AudioSource>();
 
         AudioClip[] wavSounds = Resources.LoadAll<AudioClip>("Sounds");
         foreach (var sound in wavSounds)

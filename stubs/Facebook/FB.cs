@@ -1,0 +1,137 @@
+// Stand-in for the Facebook SDK for Unity, a sign-in service: a plain stand-in, not the SDK. It holds
+// one account that the host sets (a name and an id). Logging in with an account set logs in and makes
+// a token from the id; with none the login answers Cancelled, as a closed dialog does. The Graph API
+// answers "me" with the account's name and id and "me/picture" with data.url. Init lasts for one run
+// of the game (until the engine unloads everything); a login lasts for the process, as the SDK keeps
+// it between launches.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public delegate void InitDelegate();
+
+    public delegate void HideUnityDelegate(bool isUnityShown);
+
+    public delegate void FacebookDelegate<T>(T result) where T : IResult;
+
+    public enum HttpMethod { GET, POST, DELETE }
+
+    public interface IResult
+    {
+        string Error { get; }
+        bool Cancelled { get; }
+        IDictionary<string, object> ResultDictionary { get; }
+    }
+
+    public interface ILoginResult : IResult
+    {
+        AccessToken AccessToken { get; }
+    }
+
+    public interface IGraphResult : IResult { }
+
+    public interface IAccessTokenRefreshResult : IResult { }
+
+    sealed class Result : ILoginResult, IGraphResult, IAccessTokenRefreshResult
+    {
+        public string Error { get; set; }
+        public bool Cancelled { get; set; }
+        public IDictionary<string, object> ResultDictionary { get; set; } = new Dictionary<string, object>();
+        public AccessToken AccessToken { get; set; }
+    }
+
+    public sealed class AccessToken
+    {
+        internal AccessToken(string userId)
+        {
+            UserId = userId;
+            TokenString = "token-" + userId;
+        }
+
+        public static AccessToken CurrentAccessToken { get; internal set; }
+        public string TokenString { get; }
+        public string UserId { get; }
+    }
+
+    public static class FB
+    {
+        static string accountName, accountId;
+        static int initializedRun = -1;
+
+        /// <summary>Host side: the account the login dialog would sign in with; a null id means none.</summary>
+        public static void SetAccount(string name, string id)
+        {
+            accountName = name;
+            accountId = id;
+        }
+
+        /// <summary>The token a login with the account now set makes, or null with none.</summary>
+        internal static string AccountToken => accountId == null ? null : new AccessToken(accountId).TokenString;
+
+        internal static string AccountId => accountId;
+
+        public static bool IsInitialized => initializedRun == PlayerLoop.generation;
+
+        public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
+
+        public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        {
+            initializedRun = PlayerLoop.generation;
+            onInitComplete?.Invoke();
+        }
+
+        public static void ActivateApp() => Debug.Log("FB: app activated");
+
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            var result = new Result();
+            if (accountId == null)
+            {
+                result.Cancelled = true;
+            }
+            else
+            {
+                AccessToken.CurrentAccessToken = new AccessToken(accountId);
+                result.AccessToken = AccessToken.CurrentAccessToken;
+            }
+            callback?.Invoke(result);
+        }
+
+        public static void LogOut() => AccessToken.CurrentAccessToken = null;
+
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+        {
+            var result = new Result();
+            string path = query.TrimStart('/').Split('?')[0];
+            if (!IsLoggedIn || accountId == null || AccessToken.CurrentAccessToken.UserId != accountId)
+            {
+                result.Error = "An active access token must be used to query information about the current user.";
+            }
+            else if (path == "me")
+            {
+                result.ResultDictionary["name"] = accountName;
+                result.ResultDictionary["id"] = accountId;
+            }
+            else if (path == "me/picture")
+            {
+                result.ResultDictionary["data"] = new Dictionary<string, object> { ["url"] = "http://localhost/picture/" + accountId };
+            }
+            else
+            {
+                result.Error = "Unknown path components: /" + path;
+            }
+            callback?.Invoke(result);
+        }
+
+        public static class Mobile
+        {
+            public static void RefreshCurrentAccessToken(FacebookDelegate<IAccessTokenRefreshResult> callback = null)
+            {
+                var result = new Result { Error = IsLoggedIn ? null : "No access token to refresh." };
+                result.AccessToken = AccessToken.CurrentAccessToken;
+                callback?.Invoke(result);
+            }
+        }
+    }
+}

@@ -1,0 +1,84 @@
+// Stand-in for UnityEngine.Networking and UnityEngine.WWW, not Unity itself: a request makes a real
+// HTTP GET with a short time-out; a failed request leaves the text empty.
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandler
+    {
+        public string text { get; internal set; } = string.Empty;
+    }
+
+    public sealed class DownloadHandlerBuffer : DownloadHandler { }
+
+    public sealed class UnityWebRequestAsyncOperation : AsyncOperation { }
+
+    public sealed class UnityWebRequest
+    {
+        public const string kHttpVerbGET = "GET";
+
+        public UnityWebRequest(string url) { this.url = url; }
+
+        public string url { get; set; }
+        public string method { get; set; } = kHttpVerbGET;
+        public DownloadHandler downloadHandler { get; set; }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            var operation = new UnityWebRequestAsyncOperation();
+            Http.Get(url, text =>
+            {
+                if (downloadHandler != null) downloadHandler.text = text;
+                operation.isDone = true;
+            });
+            return operation;
+        }
+    }
+
+    internal static class Http
+    {
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
+
+        internal static void Get(string url, Action<string> done)
+        {
+            Task.Run(async () =>
+            {
+                string text = string.Empty;
+                try
+                {
+                    text = await client.GetStringAsync(url).ConfigureAwait(false);
+                }
+                catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException)
+                {
+                }
+                done(text);
+            });
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public sealed class WWW : CustomYieldInstruction
+    {
+        volatile bool _isDone;
+
+        public WWW(string url)
+        {
+            this.url = url;
+            Networking.Http.Get(url, result =>
+            {
+                text = result;
+                _isDone = true;
+            });
+        }
+
+        public string url { get; }
+        public string text { get; private set; } = string.Empty;
+        public bool isDone => _isDone;
+        public Texture2D texture => new Texture2D(2, 2);
+        public override bool keepWaiting => !_isDone;
+    }
+}
