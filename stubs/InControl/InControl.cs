@@ -30,16 +30,12 @@ namespace InControl
 
     public abstract class PlayerActionSet
     {
-        protected PlayerAction CreatePlayerAction(string name) => new PlayerAction(name);
+        protected PlayerAction CreatePlayerAction(string name) => new PlayerAction();
     }
 
     public sealed class PlayerAction
     {
         readonly List<InputControlType> bindings = new List<InputControlType>();
-
-        internal PlayerAction(string name) { Name = name; }
-
-        public string Name { get; }
 
         public bool IsPressed => bindings.Exists(InputManager.ActiveDevice.IsPressed);
 

@@ -67,16 +67,9 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
-            Networking.Http.Get(url, result =>
-            {
-                text = result;
-                _isDone = true;
-            });
+            Networking.Http.Get(url, result => _isDone = true);
         }
 
-        public string url { get; }
-        public string text { get; private set; } = string.Empty;
         public bool isDone => _isDone;
         public Texture2D texture => new Texture2D(2, 2);
         public override bool keepWaiting => !_isDone;

@@ -37,8 +37,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 
-        public override string ToString() => name;
-
         public static void Destroy(Object obj)
         {
             if (obj != null) PlayerLoop.pendingDestroy.Add(obj);
