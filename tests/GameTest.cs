@@ -98,5 +98,13 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    protected static InGameMusicController Music => Camera.main.GetComponent<InGameMusicController>();
+
+    protected static float Mixer(string parameter)
+    {
+        Assert.True(Resources.Load<UnityEngine.Audio.AudioMixer>("GeneralMixer").GetFloat(parameter, out float value));
+        return value;
+    }
+
     protected static GameObject Character => GameObject.Find("Character (Clone)");
 }

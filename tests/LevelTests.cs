@@ -5,8 +5,6 @@ using Xunit;
 
 public class LevelTests : GameTest
 {
-    static InGameMusicController Music => Camera.main.GetComponent<InGameMusicController>();
-
     static GameObject LevelObject(int level) => GameObject.Find("Level" + level + " (Clone)");
 
     void Unlock(params int[] levels)

@@ -3,17 +3,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Audio;
 using Xunit;
 
 public class MenuTests : GameTest
 {
-    static float MasterVolume()
-    {
-        Assert.True(Resources.Load<AudioMixer>("GeneralMixer").GetFloat("Volume Master", out float volume));
-        return volume;
-    }
-
     [Fact]
     public void BootStartsTheManagersInOrderAndTheSplashLeadsToTheMainMenu()
     {
@@ -39,11 +32,11 @@ public class MenuTests : GameTest
         MainMenuController menu = UI.mainScreen;
 
         Click(() => menu.MuteAudio());
-        Assert.Equal(-80f, MasterVolume());
+        Assert.Equal(-80f, Mixer("Volume Master"));
         Assert.True(Active("MenuSoundOff"));
         Assert.False(Active("MenuSoundOn"));
         Click(() => menu.MuteAudio());
-        Assert.Equal(0f, MasterVolume());
+        Assert.Equal(0f, Mixer("Volume Master"));
         Assert.True(Active("MenuSoundOn"));
 
         Click(() => menu.QuitarBackground());
@@ -129,7 +122,7 @@ public class MenuTests : GameTest
 
         Click(() => UI.mapScreen.MuteAudio());
         Assert.True(Active("MapSoundOff"));
-        Assert.Equal(-80f, MasterVolume());
+        Assert.Equal(-80f, Mixer("Volume Master"));
 
         Click(() => UI.mapScreen.BackToMenu());
         Assert.True(Active("MainMenu"));

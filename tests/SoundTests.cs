@@ -2,21 +2,12 @@ using System.Linq;
 using System.Reflection;
 using DalnoRel.Constants;
 using UnityEngine;
-using UnityEngine.Audio;
 using Xunit;
 
 public class SoundTests : GameTest
 {
-    static InGameMusicController Music => Camera.main.GetComponent<InGameMusicController>();
-
     static AudioSource[] Sources => typeof(InGameMusicController).GetFields()
         .Where(f => f.FieldType == typeof(AudioSource)).Select(f => (AudioSource)f.GetValue(Music)).ToArray();
-
-    static float Mixer(string parameter)
-    {
-        Assert.True(Resources.Load<AudioMixer>("GeneralMixer").GetFloat(parameter, out float value));
-        return value;
-    }
 
     [Fact]
     public void TheSoundManagerSetsTheMixerAndPlaysEffectsOnTheCameraAndMusicOnANewLoopingSource()
