@@ -1,16 +1,18 @@
 // The start: does the engine's part and no more. It sets the save folder, the Facebook stand-in's
 // account and the database file, builds the scene, runs the player loop and reads commands, one a line:
 //   <object> <method> [args]   calls that public method on the object's component that has it, then runs 0.1 s
-//   wait <seconds>             runs the loop that long
+//   wait <seconds>             runs the loop that long, in step with the clock
 //   press|release <control>    presses or releases a control of the input device
 //   screen                     prints the active objects with their texts and sprites
 // End of input quits.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Facebook.Unity;
 using Firebase.Database;
 using InControl;
@@ -27,13 +29,25 @@ public static class Program
         FB.SetAccount("Ana Demo", "1001");
         FirebaseDatabase.JsonFile = Path.Combine(AppContext.BaseDirectory, "database.json");
         Dictionary<string, GameObject> objects = SceneBuilder.Build();
-        PlayerLoop.Run(0.1f);
+        Run(0.1f);
         string line;
         while ((line = Console.ReadLine()) != null)
         {
             Execute(line, objects);
         }
         PlayerLoop.Quit();
+    }
+
+    /// <summary>Runs the loop for that many seconds in step with the clock, as the engine does.</summary>
+    static void Run(float seconds)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        for (int frame = 1; frame <= (int)Math.Round(seconds / PlayerLoop.FrameTime); frame++)
+        {
+            PlayerLoop.Run(PlayerLoop.FrameTime);
+            TimeSpan due = TimeSpan.FromSeconds(frame * PlayerLoop.FrameTime);
+            if (clock.Elapsed < due) Thread.Sleep(due - clock.Elapsed);
+        }
     }
 
     static void Execute(string line, Dictionary<string, GameObject> objects)
@@ -44,7 +58,7 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                PlayerLoop.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+                Run(float.Parse(rest, CultureInfo.InvariantCulture));
                 return;
             case "press":
                 InputManager.ActiveDevice.Press(Enum.Parse<InputControlType>(rest));
@@ -61,7 +75,7 @@ public static class Program
             GameObject target = Find(string.Join(" ", words.Take(split)), objects);
             if (target == null) continue;
             Invoke(target, words[split], words.Skip(split + 1).ToArray(), objects);
-            PlayerLoop.Run(0.1f);
+            Run(0.1f);
             return;
         }
         Console.WriteLine("No object for: " + line);
@@ -76,7 +90,8 @@ public static class Program
         foreach (MonoBehaviour component in target.GetComponents<MonoBehaviour>())
         {
             MethodInfo method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m =>
-                m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= Math.Max(args.Length, 1) && m.GetParameters().Length >= Math.Min(args.Length, 1));
+                m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length
+                && (args.Length <= m.GetParameters().Length || m.GetParameters().Length == 1));
             if (method == null) continue;
             ParameterInfo[] parameters = method.GetParameters();
             if (parameters.Length == 1 && args.Length > 1) args = new[] { string.Join(" ", args) };
