@@ -48,10 +48,9 @@ public class MapScreenController : ScreenController
 
     public void PlaySelectedLevel()
     {
-        // Analytics are submitted before the level starts.
-        BaseManager<LevelGameManager>.GetInstance().SubmitAnalyticData(AnalyticType.StartLevel, System.String.Empty);
-
         BaseManager<LevelGameManager>.GetInstance().PlaySelectedLevel();
+        // Analytics are submitted once PlaySelectedLevel has set the level.
+        BaseManager<LevelGameManager>.GetInstance().SubmitAnalyticData(AnalyticType.StartLevel, System.String.Empty);
         // Switches from drag input to the button and stick controls used in a level.
         BaseManager<UIManager>.GetInstance().objIncontrol_Dragg.SetActive(false);
         BaseManager<UIManager>.GetInstance().objIncontrol_Buttons.SetActive(true);

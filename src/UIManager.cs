@@ -38,13 +38,14 @@ public class UIManager : BaseManager<UIManager>
     }
 
     /// <summary>
-    /// The level timer starts here.
+    /// The level timer starts here, and the button controls show again.
     /// </summary>
     public void ShowInGameScreen()
     {
         ingameScreen.gameObject.SetActive(true);
         ingameScreen.OpenScreen();
         ingameScreen.ActivateTime();
+        ShowButtonControls(true);
     }
 
     public void CloseInGameScreen()

@@ -77,6 +77,20 @@ public class LevelTests : GameTest
         Assert.NotNull(LevelObject(1));
         Assert.False(Active("Cinematic"));
         Assert.False(Active("VideoPlayer"));
+        Assert.True(Active("Buttons") && Active("Stick"));
+    }
+
+    [Fact]
+    public void PlayWithNothingSelectedStartsTheMapsFirstLevel()
+    {
+        OpenMap();
+        Click(() => UI.mapScreen.PlaySelectedLevel());
+
+        Assert.Contains("Analytics level_start Level1", Log.ToString());
+        Assert.True(Get<UnityEngine.Video.VideoPlayer>("VideoPlayer").isPlaying);
+        Run(3.1f);
+        Assert.NotNull(LevelObject(1));
+        Assert.True(Active("HUD"));
     }
 
     [Fact]
@@ -178,6 +192,7 @@ public class LevelTests : GameTest
         Assert.NotNull(LevelObject(1));
         Assert.False(Active("Pause"));
         Assert.Equal(1f, Time.timeScale);
+        Assert.True(Active("Buttons") && Active("Stick"));
 
         Pause();
         Click(() => pause.CloseScreenAndLoadMenu());
