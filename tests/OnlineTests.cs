@@ -74,12 +74,13 @@ public class OnlineTests : GameTest
     public void ANewStartWithoutAFacebookLoginSignsTheFirebaseUserOut()
     {
         Assert.Equal(Code.NoError, SignIn());
-        FB.LogOut();
+        File.Delete(Path.Combine(SaveFolder, "FacebookLogin.txt"));
 
         Restart();
         Run(0.5f);
 
         Assert.Null(FirebaseAuth.DefaultInstance.CurrentUser);
+        Assert.False(File.Exists(Path.Combine(SaveFolder, "FirebaseUser.txt")));
         Assert.False(Database.bIsLoggedIn);
         Assert.Equal(0, BaseManager<FBManager>.GetInstance().nStatusOfLogIn);
     }

@@ -2,9 +2,10 @@
 // one account that the host sets (a name and an id). Logging in with an account set logs in and makes
 // a token from the id; with none the login answers Cancelled, as a closed dialog does. The Graph API
 // answers "me" with the account's name and id and "me/picture" with data.url. Init lasts for one run
-// of the game (until the engine unloads everything); a login lasts for the process, as the SDK keeps
-// it between launches.
+// of the game (until the engine unloads everything). A login is kept in the save folder, as the SDK
+// keeps it on the device between launches: Init reads it back and LogOut removes it.
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -59,6 +60,8 @@ namespace Facebook.Unity
         static string accountName, accountId;
         static int initializedRun = -1;
 
+        static string LoginFile => Path.Combine(Application.persistentDataPath, "FacebookLogin.txt");
+
         /// <summary>Host side: the account the login dialog would sign in with; a null id means none.</summary>
         public static void SetAccount(string name, string id)
         {
@@ -78,6 +81,7 @@ namespace Facebook.Unity
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
             initializedRun = PlayerLoop.generation;
+            AccessToken.CurrentAccessToken = File.Exists(LoginFile) ? new AccessToken(File.ReadAllText(LoginFile)) : null;
             onInitComplete?.Invoke();
         }
 
@@ -93,12 +97,17 @@ namespace Facebook.Unity
             else
             {
                 AccessToken.CurrentAccessToken = new AccessToken(accountId);
+                File.WriteAllText(LoginFile, accountId);
                 result.AccessToken = AccessToken.CurrentAccessToken;
             }
             callback?.Invoke(result);
         }
 
-        public static void LogOut() => AccessToken.CurrentAccessToken = null;
+        public static void LogOut()
+        {
+            AccessToken.CurrentAccessToken = null;
+            File.Delete(LoginFile);
+        }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {

@@ -1,7 +1,9 @@
 // Stand-in for the Firebase SDK for Unity (app, auth and realtime database), a server: a small working
 // replacement, not the SDK. Signing in with the Facebook token of the Facebook stand-in's account gives
 // a user whose UserId is made from that account's id; any other token fails the task. StateChanged is
-// raised whenever the current user changes. The database reads a JSON tree from a file that the host
+// raised whenever the current user changes. The signed-in user's id is kept in the save folder, as the
+// SDK keeps it on the device, so it is the current user again in the next run; SignOut removes it.
+// The database reads a JSON tree from a file that the host
 // names. Results come back as finished tasks, so ContinueWith runs them on the caller's scheduler.
 using System;
 using System.Collections.Generic;
@@ -58,7 +60,24 @@ namespace Firebase.Auth
 
         public event EventHandler StateChanged;
 
-        public FirebaseUser CurrentUser { get; private set; }
+        FirebaseUser currentUser;
+        int loadedRun = -1;
+
+        static string UserFile => Path.Combine(UnityEngine.Application.persistentDataPath, "FirebaseUser.txt");
+
+        /// <summary>Read back from the save folder once a run.</summary>
+        public FirebaseUser CurrentUser
+        {
+            get
+            {
+                if (loadedRun != UnityEngine.PlayerLoop.generation)
+                {
+                    loadedRun = UnityEngine.PlayerLoop.generation;
+                    currentUser = File.Exists(UserFile) ? new FirebaseUser(File.ReadAllText(UserFile)) : null;
+                }
+                return currentUser;
+            }
+        }
 
         public Task<FirebaseUser> SignInWithCredentialAsync(Credential credential)
         {
@@ -68,15 +87,20 @@ namespace Firebase.Auth
             }
             string userId = "uid-" + FB.AccountId;
             if (CurrentUser?.UserId != userId) SetUser(new FirebaseUser(userId));
+            File.WriteAllText(UserFile, userId);
             return Task.FromResult(CurrentUser);
         }
 
-        public void SignOut() => SetUser(null);
+        public void SignOut()
+        {
+            SetUser(null);
+            File.Delete(UserFile);
+        }
 
         void SetUser(FirebaseUser user)
         {
             if (CurrentUser == user) return;
-            CurrentUser = user;
+            currentUser = user;
             StateChanged?.Invoke(this, EventArgs.Empty);
         }
     }
