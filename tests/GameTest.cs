@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Facebook.Unity;
-using Firebase.Auth;
 using Firebase.Database;
 using UnityEngine;
 using Xunit;
@@ -27,8 +26,6 @@ public abstract class GameTest : IDisposable
         Console.SetOut(Log);
         Application.persistentDataPath = SaveFolder;
         FB.SetAccount("Ana Demo", "1001");
-        FB.LogOut();
-        FirebaseAuth.DefaultInstance.SignOut();
         FirebaseDatabase.JsonFile = Path.Combine(AppContext.BaseDirectory, "database.json");
         Restart();
     }
