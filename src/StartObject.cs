@@ -9,9 +9,9 @@ public class StartObject : MonoBehaviour
     {
         if (init)
         {
-            // Destroy only takes effect at the end of the frame, so the rest of this Start still
-            // runs for a second copy.
+            // Destroy only takes effect at the end of the frame, so a second copy returns here.
             Destroy(this);
+            return;
         }
         Application.targetFrameRate = 60;
         init = true;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Facebook.Unity;
 using Firebase.Database;
@@ -40,6 +41,8 @@ public abstract class GameTest : IDisposable
     protected void Restart()
     {
         PlayerLoop.UnloadAll();
+        // A new process starts with StartObject's static boot flag cleared.
+        typeof(StartObject).GetField("init", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Objects = SceneBuilder.Build();
         Run(0.1f);
     }

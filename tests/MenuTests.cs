@@ -23,6 +23,11 @@ public class MenuTests : GameTest
         Assert.True(Active("MainMenu"));
         Assert.False(Active("Splash"));
         Assert.Equal("Ver 1.0", Get<UnityEngine.UI.Text>("Version").text);
+
+        // A second start object boots nothing again, so the menu music plays on.
+        Click(() => Music.StartMenuMusicLoop(0));
+        Click(() => UnityEngine.Object.Instantiate(Objects["StartObject"]));
+        Assert.True(Music.AS_TemaPrincipalMenus.isPlaying);
     }
 
     [Fact]
