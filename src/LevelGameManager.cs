@@ -709,7 +709,8 @@ public class LevelGameManager : BaseManager<LevelGameManager>
     {
         updateAnalyticDataForSession(false);
 
-        MyMusicController.StopAll();
+        if (MyMusicController != null)
+            MyMusicController.StopAll();
 
         _actualGameLevel.actualTime = endTimer - timer;
         _actualGameLevel.actualTime = Mathf.Round(_actualGameLevel.actualTime);

@@ -270,6 +270,8 @@ public class LevelTests : GameTest
         Assert.False(Asset(1).Star_Wisdom);
 
         Click(() => UI.winScreen.ReloadLevel());
+        // A camera without a music controller still scores and saves the run.
+        Levels.MyMusicController = null;
         Finish(1, true);
 
         GameLevel saved = Asset(1);
