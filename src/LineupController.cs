@@ -8,12 +8,12 @@ using UnityEngine.UI;
 public class LineupController : ScreenController
 {
 	/// <summary>
-	/// Stopping coroutines here leaves _moving true if a scroll was mid-animation, which blocks
-	/// scrolling until ShowLineup or the flag is otherwise reset.
+	/// Stopping coroutines here ends any scroll mid-animation, so _moving is cleared with them.
 	/// </summary>
 	private void OnDisable()
 	{
 		base.StopAllCoroutines();
+		this._moving = false;
 		BaseManager<UIManager>.GetInstance().SwipeVisible(false);
 	}
 

@@ -169,9 +169,17 @@ public class OnlineTests : GameTest
 
         Click(() => lineup.MuteAudio());
         Assert.True(Active("LineupSoundOff"));
+        Click(() => lineup.ScrollDown());
         Click(() => lineup.ReturnToMap());
         Assert.True(Active("Map"));
         Assert.False(Active("Lineup"));
+
+        // Closed mid-scroll, the lineup scrolls again on the next visit.
+        Click(() => UI.ShowLineup());
+        Click(() => Get<LineupBotonEscenario>("Stage1").PerformAction());
+        Click(() => lineup.ScrollDown());
+        Run(0.3f);
+        Assert.Equal(320f, rect.anchoredPosition.y);
     }
 
     [Fact]
