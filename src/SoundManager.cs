@@ -103,7 +103,7 @@ public class SoundManager : BaseManager<SoundManager>
             audioMixer.SetFloat("Volume Music", 0f);
     }
     /// <summary>
-    /// Music adds a new AudioSource on each call and never removes it, and it always loops,
+    /// Music plays on one AudioSource per clip name, added on its first call, and it always loops,
     /// whatever hasLoop says.
     /// </summary>
     public void PlaySoundInCamera(string clipName, bool isFx, bool hasLoop = false)
@@ -123,7 +123,12 @@ public class SoundManager : BaseManager<SoundManager>
         }
         else
         {
-            AudioSource _newAudioSource = gameObject.AddComponent<AudioSource>();
+            AudioSource _newAudioSource;
+            if (!dic_audioSources.TryGetValue(clipName, out _newAudioSource))
+            {
+                _newAudioSource = gameObject.AddComponent<AudioSource>();
+                dic_audioSources.Add(clipName, _newAudioSource);
+            }
             _newAudioSource.clip = _audioToPlay;
             _newAudioSource.loop = true;
             _newAudioSource.Play();

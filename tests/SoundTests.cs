@@ -10,7 +10,7 @@ public class SoundTests : GameTest
         .Where(f => f.FieldType == typeof(AudioSource)).Select(f => (AudioSource)f.GetValue(Music)).ToArray();
 
     [Fact]
-    public void TheSoundManagerSetsTheMixerAndPlaysEffectsOnTheCameraAndMusicOnANewLoopingSource()
+    public void TheSoundManagerSetsTheMixerAndPlaysEffectsOnTheCameraAndMusicOnALoopingSourceOfItsOwn()
     {
         SoundManager sound = BaseManager<SoundManager>.GetInstance();
 
@@ -28,6 +28,7 @@ public class SoundTests : GameTest
         Assert.True(Camera.main.GetComponent<AudioSource>().isPlaying);
 
         Click(() => { sound.PlaySoundInCamera("MenuTheme", false); sound.PlaySoundInCamera("Nowhere", false); });
+        Click(() => sound.PlaySoundInCamera("MenuTheme", false));
         AudioSource[] added = sound.gameObject.GetComponents<AudioSource>();
         Assert.Single(added);
         Assert.Equal("MenuTheme", added[0].clip.name);
