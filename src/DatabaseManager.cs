@@ -90,6 +90,7 @@ public class DatabaseManager : BaseManager<DatabaseManager>
         yield return Result;
         Debug.Log("Finished calling UserIsNew");
         string SomethingResult = dh_Result.text;
+        ReqTesting.Dispose();
         Debug.Log(SomethingResult);
         // Exact, case-sensitive match; any whitespace or different wording in the response counts
         // as an existing user.

@@ -161,10 +161,10 @@ public class FBManager : BaseManager<FBManager>
     {
         WWW www = new WWW(url);
         yield return www;
-        // The texture is not stored anywhere, and download errors are not checked before status 1
-        // is set.
+        // The texture is not stored anywhere; a download error counts as a picture error.
         Texture2D texture_pic = www.texture;
-        nStatusDataCollection = 1;
+        nStatusDataCollection = string.IsNullOrEmpty(www.error) ? 1 : -1;
+        www.Dispose();
     }
 
 

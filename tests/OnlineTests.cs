@@ -53,6 +53,13 @@ public class OnlineTests : GameTest
         FB.SetAccount(null, null);
         RunUntil(() => Login.returnResult != Code.Procesando);
         Assert.Equal(Code.DataError, Login.returnResult);
+
+        // The picture server no longer knows the account when the download reaches it.
+        FB.SetAccount("Ana Demo", "1001");
+        FBManager fb = BaseManager<FBManager>.GetInstance();
+        PlayerLoop.Call(() => { fb.GetUserDataFromFB(); FB.SetAccount("Otra Persona", "2002"); });
+        RunUntil(() => fb.nStatusDataCollection != 0);
+        Assert.Equal(-1, fb.nStatusDataCollection);
     }
 
     [Fact]

@@ -1,11 +1,16 @@
 // Stand-in for the Facebook SDK for Unity, a sign-in service: a plain stand-in, not the SDK. It holds
 // one account that the host sets (a name and an id). Logging in with an account set logs in and makes
 // a token from the id; with none the login answers Cancelled, as a closed dialog does. The Graph API
-// answers "me" with the account's name and id and "me/picture" with data.url. Init lasts for one run
-// of the game (until the engine unloads everything). A login is kept in the save folder, as the SDK
-// keeps it on the device between launches: Init reads it back and LogOut removes it.
+// answers "me" with the account's name and id and "me/picture" with data.url, an address on a
+// picture server on this machine that serves the account's picture (blank) and 404 for any other.
+// Init lasts for one run of the game (until the engine unloads everything). A login is kept in the
+// save folder, as the SDK keeps it on the device between launches: Init reads it back and LogOut
+// removes it.
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -124,7 +129,7 @@ namespace Facebook.Unity
             }
             else if (path == "me/picture")
             {
-                result.ResultDictionary["data"] = new Dictionary<string, object> { ["url"] = "http://localhost/picture/" + accountId };
+                result.ResultDictionary["data"] = new Dictionary<string, object> { ["url"] = PictureServer.Url(accountId) };
             }
             else
             {
@@ -140,6 +145,42 @@ namespace Facebook.Unity
                 var result = new Result { Error = IsLoggedIn ? null : "No access token to refresh." };
                 result.AccessToken = AccessToken.CurrentAccessToken;
                 callback?.Invoke(result);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The server that data.url points at, on a free loopback port: the picture of the account now
+    /// set is a blank placeholder; any other answers 404.
+    /// </summary>
+    static class PictureServer
+    {
+        static string address;
+
+        internal static string Url(string id)
+        {
+            if (address == null)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                string root = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/picture/";
+                probe.Stop();
+                var listener = new HttpListener();
+                listener.Prefixes.Add(root);
+                listener.Start();
+                Task.Run(() => Serve(listener));
+                address = root;
+            }
+            return address + id;
+        }
+
+        static async Task Serve(HttpListener listener)
+        {
+            while (true)
+            {
+                HttpListenerContext context = await listener.GetContextAsync();
+                context.Response.StatusCode = context.Request.Url.AbsolutePath == "/picture/" + FB.AccountId ? 200 : 404;
+                context.Response.Close();
             }
         }
     }

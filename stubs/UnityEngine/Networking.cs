@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Networking and UnityEngine.WWW, not Unity itself: a request makes a real
-// HTTP GET with a short time-out; a failed request leaves the text empty.
+// HTTP GET with a short time-out; a failed request leaves the text empty and WWW.error set.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -15,7 +15,7 @@ namespace UnityEngine.Networking
 
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public sealed class UnityWebRequest
+    public sealed class UnityWebRequest : IDisposable
     {
         public const string kHttpVerbGET = "GET";
 
@@ -28,32 +28,36 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var operation = new UnityWebRequestAsyncOperation();
-            Http.Get(url, text =>
+            Http.Get(url, (text, error) =>
             {
                 if (downloadHandler != null) downloadHandler.text = text;
                 operation.isDone = true;
             });
             return operation;
         }
+
+        /// <summary>Nothing native to release here; the HTTP client is shared.</summary>
+        public void Dispose() { }
     }
 
     internal static class Http
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
 
-        internal static void Get(string url, Action<string> done)
+        internal static void Get(string url, Action<string, string> done)
         {
             Task.Run(async () =>
             {
-                string text = string.Empty;
+                string text = string.Empty, error = null;
                 try
                 {
                     text = await client.GetStringAsync(url).ConfigureAwait(false);
                 }
                 catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException)
                 {
+                    error = e.Message;
                 }
-                done(text);
+                done(text, error);
             });
         }
     }
@@ -61,17 +65,26 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine
 {
-    public sealed class WWW : CustomYieldInstruction
+    public sealed class WWW : CustomYieldInstruction, IDisposable
     {
         volatile bool _isDone;
 
         public WWW(string url)
         {
-            Networking.Http.Get(url, result => _isDone = true);
+            Networking.Http.Get(url, (result, failure) =>
+            {
+                error = failure;
+                _isDone = true;
+            });
         }
 
         public bool isDone => _isDone;
+        /// <summary>Null when the download succeeded.</summary>
+        public string error { get; private set; }
         public Texture2D texture => new Texture2D(2, 2);
         public override bool keepWaiting => !_isDone;
+
+        /// <summary>Nothing native to release here; the HTTP client is shared.</summary>
+        public void Dispose() { }
     }
 }
