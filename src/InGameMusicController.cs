@@ -215,6 +215,7 @@ public class InGameMusicController : MonoBehaviour
                 // replaces any volume set in the Inspector.
                 StopAll();
                 AS_TemaPrincipalMenus.volume = _originalVolume;
+                AS_TemaPrincipalMenus2.volume = _originalVolume;
                 AS_TemaPrincipalNiveles.volume = _originalVolume;
                 AS_TemaPrincipalTutoriales.volume = _originalVolume;
                 
@@ -232,6 +233,7 @@ public class InGameMusicController : MonoBehaviour
             }
 
             AS_TemaPrincipalMenus.volume = _newVolume;
+            AS_TemaPrincipalMenus2.volume = _newVolume;
             AS_TemaPrincipalNiveles.volume = _newVolume;
             AS_TemaPrincipalTutoriales.volume = _newVolume;
 

@@ -128,7 +128,7 @@ public class LevelGameManager : BaseManager<LevelGameManager>
 
     /// <summary>
     /// Adds the rounded run time (endTimer - timer) to the session total, e.g. 12.4 s plus 30.6 s
-    /// gives 12 + 31 = 43; StopTimer must set endTimer first or the span is stale.
+    /// gives 12 + 31 = 43; StopTimer or a death must set endTimer first or the span is stale.
     /// </summary>
     public void updateAnalyticDataForSession(bool addDeath)
     {
@@ -393,7 +393,8 @@ public class LevelGameManager : BaseManager<LevelGameManager>
         _camera = FindObjectOfType<CinemachineVirtualCamera>();
         _actualCharacter = FindObjectOfType<Lordator>();
 
-        Lordator.allowMovement = true;
+        // While a transition covers the screen, its end turns movement on.
+        Lordator.allowMovement = !BaseManager<UIManager>.GetInstance().transitionScreen.gameObject.activeSelf;
 
         if (_actualCharacter == null)
         {
@@ -588,6 +589,7 @@ public class LevelGameManager : BaseManager<LevelGameManager>
     {
         Debug.Log("Solsafen: Die");
 
+        endTimer = Time.time;
         updateAnalyticDataForSession(true);
 
         if (_myMusicController != null)
