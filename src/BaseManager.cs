@@ -1,4 +1,5 @@
 using UnityEngine;
+using DalnoRel.Constants;
 /// <summary>
 /// Se usa como patron base para inicializar clase sin asociación a un GameObject activo en la escena.
 /// Ejemplo de uso:
@@ -50,12 +51,12 @@ public class BaseManager<T> : MyBaseMananger where T : MyBaseMananger
 
 			// All managers share one object, found by name. An existing "_MasterGame" is reused
 			// but is not marked DontDestroyOnLoad here.
-			GameObject gameObjectI = GameObject.Find("_MasterGame");
+			GameObject gameObjectI = GameObject.Find(Game.MASTER_GAME);
             
             
             if(gameObjectI==null)
             {
-				gameObjectI = new GameObject("_MasterGame");
+				gameObjectI = new GameObject(Game.MASTER_GAME);
 				GameObject.DontDestroyOnLoad(gameObjectI);
             }
 

@@ -2,10 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using DalnoRel.Constants;
 
 /// <summary>
-/// Fires its list of interactive objects once, the first time a collider on layer 9 enters the
-/// trigger.
+/// Fires its list of interactive objects once, the first time a collider on the character layer enters
+/// the trigger.
 /// </summary>
 public class TriggerMovementObject : MonoBehaviour
 {
@@ -24,7 +25,7 @@ public class TriggerMovementObject : MonoBehaviour
     {
         // _hasBeenActivated and the collider being disabled in EActivateTimer together keep the
         // sequence from starting twice.
-        if (!this._hasBeenActivated && collider.gameObject.layer == 9)
+        if (!this._hasBeenActivated && collider.gameObject.layer == Game.LAYER_CHARACTER)
         {
             this._hasBeenActivated = true;
             // Only the first entry's orderInActivator is checked: if it is 0 the list keeps its
@@ -43,7 +44,7 @@ public class TriggerMovementObject : MonoBehaviour
                 this.anim.SetBool("Start", true);
                 if (BaseManager<LevelGameManager>.GetInstance().MyMusicController)
                 {
-                    BaseManager<LevelGameManager>.GetInstance().MyMusicController.StartSoundFX(105);
+                    BaseManager<LevelGameManager>.GetInstance().MyMusicController.StartSoundFX(Game.SDFX_ActivatorObject);
                 }
             }
             base.StartCoroutine(this.EActivateTimer());

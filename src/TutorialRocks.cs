@@ -1,15 +1,16 @@
 using System.Collections;
 using UnityEngine;
+using DalnoRel.Constants;
 
 public class TutorialRocks : MonoBehaviour
 {
     /// <summary>
-    /// Shows tutorial TutorialID while a layer-9 collider is inside the trigger, unless an exit
+    /// Shows tutorial TutorialID while a character-layer collider is inside the trigger, unless an exit
     /// happened within the last 0.3 seconds.
     /// </summary>
     public void OnTriggerEnter2D(Collider2D collision)
     {
-        if (!this._exitingSign && collision.gameObject.layer == 9)
+        if (!this._exitingSign && collision.gameObject.layer == Game.LAYER_CHARACTER)
         {
             BaseManager<UIManager>.GetInstance().ingameScreen.showTutorial(this.TutorialID);
             this.anim.SetBool("Float", true);
@@ -18,7 +19,7 @@ public class TutorialRocks : MonoBehaviour
 
     public void OnTriggerExit2D(Collider2D collision)
     {
-        if (collision.gameObject.layer == 9)
+        if (collision.gameObject.layer == Game.LAYER_CHARACTER)
         {
             // Blocks re-entry for 0.3 seconds, so a collider flickering across the edge does not
             // reopen the panel at once.

@@ -9,8 +9,8 @@ namespace DalnoRel.Constants
     public class Game
     {
         /// <summary>
-        /// Keep equal to the "_MasterGame" literal that BaseManager.GetInstance searches for and
-        /// creates, or managers end up on different objects.
+        /// The object that BaseManager.GetInstance searches for and creates, so all managers share
+        /// it.
         /// </summary>
         public const string MASTER_GAME = "_MasterGame";
         #region Project Info
