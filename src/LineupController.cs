@@ -267,13 +267,13 @@ public class LineupController : ScreenController
 		Vector2 anchoredPosition = this.LineupRect.anchoredPosition;
 		if (this._currentObject < this.bandNumberPerScreen)
 		{
-			anchoredPosition.y -= this.SegmentLength * (float)this._currentObject;
+			anchoredPosition.y -= this.SegmentLength * this._currentObject;
 			this._currentObject = 0;
 		}
 		else
 		{
 			this._currentObject -= this.bandNumberPerScreen;
-			anchoredPosition.y -= this.SegmentLength * (float)this.bandNumberPerScreen;
+			anchoredPosition.y -= this.SegmentLength * this.bandNumberPerScreen;
 		}
 		this._moving = true;
 		base.StartCoroutine(this.AnimateMove(this.LineupRect.anchoredPosition, anchoredPosition, this.DesplazamientoSegundos));
@@ -292,13 +292,13 @@ public class LineupController : ScreenController
 		Vector2 anchoredPosition = this.LineupRect.anchoredPosition;
 		if (this._currentObject + this.bandNumberPerScreen > this.EndingCounter)
 		{
-			anchoredPosition.y += this.SegmentLength * (float)(this.EndingCounter - this._currentObject);
+			anchoredPosition.y += this.SegmentLength * (this.EndingCounter - this._currentObject);
 			this._currentObject = this.EndingCounter;
 		}
 		else
 		{
 			this._currentObject += this.bandNumberPerScreen;
-			anchoredPosition.y += this.SegmentLength * (float)this.bandNumberPerScreen;
+			anchoredPosition.y += this.SegmentLength * this.bandNumberPerScreen;
 		}
 		this._moving = true;
 		base.StartCoroutine(this.AnimateMove(this.LineupRect.anchoredPosition, anchoredPosition, this.DesplazamientoSegundos));
@@ -396,7 +396,7 @@ public class LineupController : ScreenController
 			// Rows are stacked downward, SegmentLength apart, starting from a container reset to y
 			// = 0.
 			GameObject lineupItem = UnityEngine.Object.Instantiate<GameObject>(this.LineupObject, this.LineupObjectContainer);
-			lineupItem.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, (float)l * this.SegmentLength * -1f);
+			lineupItem.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, l * this.SegmentLength * -1f);
 			lineupItem.GetComponent<LineupObjectController>().NombreGrupo.text = this.bandCollection[l];
 			this.LineupObjectCollection.Add(lineupItem);
 			lineupItem.SetActive(true);
