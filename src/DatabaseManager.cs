@@ -84,10 +84,9 @@ public class DatabaseManager : BaseManager<DatabaseManager>
         DownloadHandlerBuffer dh_Result = new DownloadHandlerBuffer();
         ReqTesting.downloadHandler = dh_Result;
         ReqTesting.method = UnityWebRequest.kHttpVerbGET;
-        var Result = ReqTesting.SendWebRequest();
         // Errors are not checked: a failed request leaves empty text, which does not equal
         // "NewUser" and so lands in status 2.
-        yield return Result;
+        yield return ReqTesting.SendWebRequest();
         Debug.Log("Finished calling UserIsNew");
         string SomethingResult = dh_Result.text;
         ReqTesting.Dispose();

@@ -143,8 +143,7 @@ public class GameLevel : ScriptableObject
 		Star_Spirit = false;
 		Star_Wisdom = false;
 		
-		string _JSON = null;
-		_JSON = SerializeManager.GetInstance().Load(dataPath +"/"+ prefabSceneName);
+		string _JSON = SerializeManager.GetInstance().Load(dataPath +"/"+ prefabSceneName);
 		
 		
 		// With no save, the defaults above stay and data keeps its previous contents.

@@ -235,9 +235,7 @@ public class LevelGameManager : BaseManager<LevelGameManager>
         BaseManager<UIManager>.GetInstance().SkyBG.SetActive(false);
         selectedLevelToLoad = null;
 
-        GameLevel[] _arrAllGameLevelData;
-
-        _arrAllGameLevelData = Resources.LoadAll<GameLevel>("GameLevelData");
+        GameLevel[] _arrAllGameLevelData = Resources.LoadAll<GameLevel>("GameLevelData");
 
 
 
@@ -380,8 +378,7 @@ public class LevelGameManager : BaseManager<LevelGameManager>
     IEnumerator changeBGColor()
     {
         yield return new WaitForFixedUpdate();
-        Camera _cam = BaseManager<UIManager>.GetInstance().myCamera;
-        _cam.backgroundColor = _actualGameLevel.CameraBGColor;
+        BaseManager<UIManager>.GetInstance().myCamera.backgroundColor = _actualGameLevel.CameraBGColor;
     }
 
     /// <summary>

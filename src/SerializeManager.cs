@@ -35,8 +35,7 @@ public class SerializeManager : BaseManager<SerializeManager>
             using (BinaryReader reader = new BinaryReader(File.Open(fileName, FileMode.Open)))
             {
                 //Recuperamos la cadena de caracteres
-                string data = reader.ReadString();
-                return data;
+                return reader.ReadString();
             }
         }
 
