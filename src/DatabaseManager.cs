@@ -80,20 +80,20 @@ public class DatabaseManager : BaseManager<DatabaseManager>
         GetDataToProcces += ("UserName=" + System.Uri.EscapeDataString(DatabaseManager.uiInfoOfPlayer.UserName ?? string.Empty));
         Debug.Log("Calling Server IsNewUser function");
 
-        UnityWebRequest ReqTesting = new UnityWebRequest(MainURL + GetDataToProcces);
+        UnityWebRequest newUserRequest = new UnityWebRequest(MainURL + GetDataToProcces);
         DownloadHandlerBuffer dh_Result = new DownloadHandlerBuffer();
-        ReqTesting.downloadHandler = dh_Result;
-        ReqTesting.method = UnityWebRequest.kHttpVerbGET;
+        newUserRequest.downloadHandler = dh_Result;
+        newUserRequest.method = UnityWebRequest.kHttpVerbGET;
         // Errors are not checked: a failed request leaves empty text, which does not equal
         // "NewUser" and so lands in status 2.
-        yield return ReqTesting.SendWebRequest();
+        yield return newUserRequest.SendWebRequest();
         Debug.Log("Finished calling UserIsNew");
-        string SomethingResult = dh_Result.text;
-        ReqTesting.Dispose();
-        Debug.Log(SomethingResult);
+        string newUserAnswer = dh_Result.text;
+        newUserRequest.Dispose();
+        Debug.Log(newUserAnswer);
         // Exact, case-sensitive match; any whitespace or different wording in the response counts
         // as an existing user.
-        if (string.Compare("NewUser", SomethingResult) == 0)
+        if (string.Compare("NewUser", newUserAnswer) == 0)
         {
             Debug.Log("This user is new and haven't registered completely");
             nStatusCheckingNewUser = 1;

@@ -23,7 +23,7 @@ public class InGameController : ScreenController
 		this.timeBarImageColor = Color.white;
 		this.stopShowingTime = false;
 		this.timer.text = "00:00:00";
-		this.index = 0;
+		this.collectedCoins = 0;
 		this.timeCounter = 0f;
 	}
 
@@ -187,8 +187,8 @@ public class InGameController : ScreenController
 	/// </summary>
 	public void CoinAcquire()
 	{
-		this.index++;
-		this.txtEspiritu.text = this.index.ToString() + " / 4";
+		this.collectedCoins++;
+		this.txtEspiritu.text = this.collectedCoins.ToString() + " / 4";
 	}
 
 	public void PeyoteAcquire()
@@ -297,7 +297,7 @@ public class InGameController : ScreenController
 
 	public GameObject thePauseButton;
 
-	private int index;
+	private int collectedCoins;
 
 	private float timeCounter;
 

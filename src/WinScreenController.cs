@@ -52,18 +52,18 @@ public class WinScreenController : ScreenController
     {
         // On the last level, AllButtons are hidden and LastLevelButtons are shown. Otherwise it is
         // the reverse.
-        bool toggleLastScreen = true;
+        bool hasNextLevel = true;
         if(BaseManager<LevelGameManager>.GetInstance().NextPrefabLevelName == string.Empty)
         {
-            toggleLastScreen = false; 
+            hasNextLevel = false; 
         }
         for (int i = 0; i < AllButtons.Count; i++)
         {
-            AllButtons[i].SetActive(toggleLastScreen);
+            AllButtons[i].SetActive(hasNextLevel);
         }
         for(int i = 0; i < LastLevelButtons.Count; i++)
         {
-            LastLevelButtons[i].SetActive(!toggleLastScreen);
+            LastLevelButtons[i].SetActive(!hasNextLevel);
         }
 
         // Star slots do not follow the parameter order: slot 0 is spirit, 1 is earth, 2 is wisdom.
