@@ -5,8 +5,8 @@ using UnityEngine;
 using DalnoRel.Constants;
 
 /// <summary>
-/// Fires its list of interactive objects once, the first time a collider on the character layer enters
-/// the trigger.
+/// Fires its list of interactive objects once, the first time a collider on the character layer
+/// enters the trigger.
 /// </summary>
 public class TriggerMovementObject : MonoBehaviour
 {

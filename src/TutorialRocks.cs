@@ -5,8 +5,8 @@ using DalnoRel.Constants;
 public class TutorialRocks : MonoBehaviour
 {
     /// <summary>
-    /// Shows tutorial TutorialID while a character-layer collider is inside the trigger, unless an exit
-    /// happened within the last 0.3 seconds.
+    /// Shows tutorial TutorialID while a character-layer collider is inside the trigger, unless an
+    /// exit happened within the last 0.3 seconds.
     /// </summary>
     public void OnTriggerEnter2D(Collider2D collision)
     {
